@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class GameTypeController
+{
+    public static IGameTypeController CurrentController { get; set; }
+}

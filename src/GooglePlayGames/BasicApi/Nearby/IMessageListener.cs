@@ -1,0 +1,11 @@
+namespace GooglePlayGames.BasicApi.Nearby
+{
+    public interface IMessageListener
+    {
+        /// <summary>
+        /// isReliableMessage tells which kind of send the data came through.
+        /// </summary>
+        void OnMessageReceived(string remoteEndpointId, byte[] data, bool isReliableMessage);
+        void OnRemoteEndpointDisconnected(string remoteEndpointId);
+    }
+}
