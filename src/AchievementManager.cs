@@ -70,7 +70,7 @@ public class AchievementManager : MonoBehaviour
     [SerializeField]
     private AchievementInfo[] achievements;
 
-    public void ReportProgress(double progress, Achievement achievement, Action<bool> completionHandler)
+    public void ReportProgress(double progress, Achievement achievement, Action<bool> completionHandler = null)
     {
         if (Social.Active == null ||
             Social.Active.localUser == null ||

@@ -1,6 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using GoogleMobileAds.Api;
+using GoogleMobileAds.Common;
 
 public class AdManager:MonoBehaviour
 {
@@ -27,22 +29,56 @@ public class AdManager:MonoBehaviour
 	[SerializeField]
 	private float maximumTimeBetweenInterstitials = 120.0f;
 
+	[SerializeField]
+	private string bannerAdUnitId;
+	[SerializeField]
+	private string interstitialAdUnitId;
+
+	private IGoogleMobileAdsBannerClient bannerClient;
+	private IGoogleMobileAdsInterstitialClient interstitialClient;
+
     public bool ShowInterstitialAd(bool force = false)
     {
-		return false;
+		if (!interstitialClient.IsLoaded () || !(force || ShouldShowInterstitialAd))
+		{
+			return false;
+		}
+
+		ShowingInterstitialAd = true;
+		interstitialClient.ShowInterstitial ();
+
+		lastInterstitialTime = Time.time;
+		timeRequiredForNextInterstitial = Random.Range (minimumTimeBetweenInterstitials, maximumTimeBetweenInterstitials);
+		return true;
     }
 
 	public IEnumerator ShowInterstitialAdAndWait(float delay = 1.0f, bool force = false)
 	{
-		yield return 0;
+		yield return new WaitForSeconds (delay);
+
+		ShowInterstitialAd (force);
+		while (ShowingInterstitialAd)
+		{
+			yield return 0;
+		}
 	}
 
 	public void ShowBannerAd ()
 	{
+		if (!ShowingBannerAd)
+		{
+			bannerClient.ShowBannerView ();
+			ShowingBannerAd = true;
+		}
 	}
 
 	public void HideBannerAd ()
 	{
+		if (ShowingBannerAd)
+		{
+			bannerClient.HideBannerView ();
+			ShowingBannerAd = false;
+		}
 	}
 
 	public bool ShowingInterstitialAd
@@ -68,5 +104,23 @@ public class AdManager:MonoBehaviour
 	void Start ()
 	{
 		timeRequiredForNextInterstitial = Random.Range (minimumTimeBetweenInterstitials, maximumTimeBetweenInterstitials);
+
+		bannerClient = new AdClient ();
+		bannerClient.CreateBannerView (bannerAdUnitId, AdSize.SmartBanner, (AdPosition)bannerAdPosition);
+		bannerClient.LoadAd (new AdRequest.Builder ().Build ());
+
+		interstitialClient = new AdClient ();
+		interstitialClient.CreateInterstitialAd (interstitialAdUnitId);
+		interstitialClient.LoadAd (new AdRequest.Builder ().Build ());
+	}
+
+	// An interstitial covers the app, which is paused until the ad closes; then the next one loads.
+	void OnApplicationPause (bool pause)
+	{
+		if (!pause && ShowingInterstitialAd)
+		{
+			ShowingInterstitialAd = false;
+			interstitialClient.LoadAd (new AdRequest.Builder ().Build ());
+		}
 	}
 }

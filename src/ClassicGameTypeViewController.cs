@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using PathologicalGames;
+using Continue.Utilities.Pools;
 using Continue.UI;
 using Continue.Utilities;
 using System.Collections;
@@ -307,7 +307,7 @@ public class ClassicGameTypeViewController : ViewController, IGameTypeController
     /// <returns>The new object.</returns>
     public GameObject GetNewObject ()
     {
-        return PoolManager.Pools[poolName].Spawn (sheepPrefab).gameObject;
+        return PoolManager.Pools[poolName].Spawn ().gameObject;
     }
 
     /// <summary>
@@ -341,6 +341,7 @@ public class ClassicGameTypeViewController : ViewController, IGameTypeController
         PlayerController.MaximumStackSize = maximumStackSize;
 
         HasStartedGame = false;
+        IsGameOver = false;
         unlockedAchievements = 0;
         lastStackTimes = new float[10];
         lastStackTimeIndex = 0;

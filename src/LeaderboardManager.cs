@@ -62,7 +62,7 @@ public class LeaderboardManager : MonoBehaviour
         return null;
     }
 
-    public bool ReportScore(int score, Leaderboard leaderboard, Action<bool> completionHandler)
+    public bool ReportScore(int score, Leaderboard leaderboard, Action<bool> completionHandler = null)
     {
         LeaderboardInfo leaderboardInfo = GetLeaderboardInfo(leaderboard);
         if (leaderboardInfo == null)

@@ -77,7 +77,7 @@ public class PauseViewController : ViewController
 	{
 		SoundManager.SharedInstance.PlayAudioClip(buttonClickAudioClip);
 		AdManager.SharedInstance.HideBannerAd();
-		NavigationController.PresentingViewController.DismissViewController(true, null);
+		PresentingViewController.DismissViewController(true, null);
 	}
 
 	/// <summary>
@@ -134,7 +134,7 @@ public class PauseViewController : ViewController
 	public void OnPressedMoreGames()
 	{
 		SoundManager.SharedInstance.PlayAudioClip(buttonClickAudioClip);
-		NavigationController.PushViewController(moreInfoViewController, true);
+		PresentingViewController.NavigationController.PushViewController(moreInfoViewController, true);
 	}
 
 	public void OnPressedClose()

@@ -179,7 +179,7 @@ public class PlayerController : MonoBehaviour, IRestartable
             starEffect.Emit(15);
 
             // spawn text label
-            var starLabel = PathologicalGames.PoolManager.Pools["Star Labels"].Spawn(starLabelPrefab);
+            var starLabel = Continue.Utilities.Pools.PoolManager.Pools["Star Labels"].Spawn().transform;
             var starLabelText = starLabel.GetComponentInChildren<Text>();
             starLabelText.text = "+" + comboLevel;
             starLabel.SetParent(StackController.transform, false);
@@ -195,7 +195,7 @@ public class PlayerController : MonoBehaviour, IRestartable
         else
         {
             comboLevel = 0;
-            PathologicalGames.PoolManager.Pools["Star Labels"].DespawnAll();
+            Continue.Utilities.Pools.PoolManager.Pools["Star Labels"].DespawnAll();
         }
 
         // inform the rest of the world we stacked an object
@@ -219,7 +219,7 @@ public class PlayerController : MonoBehaviour, IRestartable
         ObjectInPlay = null;
 
         comboLevel = 0;
-        PathologicalGames.PoolManager.Pools["Star Labels"].DespawnAll();
+        Continue.Utilities.Pools.PoolManager.Pools["Star Labels"].DespawnAll();
 
         stackSwayController.AdjustSwayAngle(1);
 

@@ -46,7 +46,7 @@ namespace Continue.UI
 		public bool IsBeingPresented { get; private set; }
 		public bool IsBeingDismissed { get; private set; }
 		
-		public void PresentViewController(ViewController viewController, bool animated, TransitionController.TransitionCompletionHandler completionHandler)
+		public void PresentViewController(ViewController viewController, bool animated, TransitionController.TransitionCompletionHandler completionHandler = null)
 		{
 			PresentedViewController = viewController;
 			viewController.PresentingViewController = this;

@@ -10,6 +10,11 @@ namespace Continue.Utilities.Pools {
         private static List<IPool> allPools;
 
         /// <summary>
+        /// The pools by the name of their GameObject.
+        /// </summary>
+        public static readonly Dictionary<string, IPool> Pools = new Dictionary<string, IPool>();
+
+        /// <summary>
         /// Proxies despawning to the corresponding object pool that owns the instance.
         /// </summary>
         /// <param name="instance">The instance to be despawned.</param>
@@ -37,6 +42,7 @@ namespace Continue.Utilities.Pools {
         }
 
         internal static void AddPool(IPool poolToAdd) {
+            Pools[((Component)poolToAdd).name] = poolToAdd;
             if (allPools == null) {
                 allPools = new List<IPool>();
             } else if (allPools.Contains(poolToAdd)) {
@@ -46,6 +52,7 @@ namespace Continue.Utilities.Pools {
         }
 
         internal static void RemovePool(IPool poolToRemove) {
+            Pools.Remove(((Component)poolToRemove).name);
             if (allPools == null) return;
             allPools.Remove(poolToRemove);
         }

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// While enabled, returns its object to the current game type once the stack camera no longer
+/// sees it, so a sheep that leaves the screen without landing counts as a miss.
+/// </summary>
+public sealed class DespawnWhenOffscreen : MonoBehaviour
+{
+    private void Update()
+    {
+        if (!StackCameraController.SharedInstance.IsObjectOnScreen(transform.position))
+        {
+            GameTypeController.CurrentController.ReturnObject(gameObject);
+        }
+    }
+}
