@@ -113,7 +113,7 @@ namespace UnityEngine
     /// bool's value), each with the animation events it sends on entry, and an optional next state
     /// that follows on the next frame.
     /// </summary>
-    public class RuntimeAnimatorController
+    public class RuntimeAnimatorController : Object
     {
         internal sealed class State { public string next; public (string method, int? argument)[] events; }
         internal sealed class Transition { public string from, to; public (string parameter, bool value)[] conditions; }
