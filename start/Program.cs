@@ -63,11 +63,12 @@ public static class Program
         for (int frames = (int)Math.Round(seconds / Engine.FrameTime); frames > 0 && !Application.QuitRequested; frames--) Frame();
     }
 
-    /// <summary>One frame for the input, then more while a transition holds the input off.</summary>
+    /// <summary>One frame for the input, more while a transition holds the input off, and a few for the views to settle.</summary>
     private static void Settle()
     {
         Frame();
         for (int i = 0; i < 300 && !UnityEngine.EventSystems.EventSystem.current.enabled; i++) Frame();
+        Run(0.1f);
     }
 
     private static void Frame()
