@@ -8,10 +8,7 @@ namespace GoogleMobileAds.Api
 {
     public class AdSize
     {
-        public static readonly AdSize SmartBanner = new AdSize(0, 50);
-        public int Width { get; }
-        public int Height { get; }
-        public AdSize(int width, int height) { Width = width; Height = height; }
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
     public class AdRequest

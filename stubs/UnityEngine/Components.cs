@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, VelocityChange = 2 }
 
     public sealed class Rigidbody : Component
     {
@@ -20,13 +20,8 @@ namespace UnityEngine
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: force += f / mass; break;
-                case ForceMode.Acceleration: force += f; break;
-                case ForceMode.Impulse: velocity += f / mass; break;
-                default: velocity += f; break;
-            }
+            if (mode == ForceMode.Force) force += f / mass;
+            else velocity += f;
         }
 
         internal void Integrate(float dt)
@@ -67,8 +62,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics
@@ -105,7 +98,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public int nameHash { get; internal set; }
-        public int fullPathHash => nameHash;
     }
 
     /// <summary>
@@ -154,9 +146,6 @@ namespace UnityEngine
         private string state;
         private bool entered;
 
-        /// <summary>The current state's full name (stand-in only, for printing).</summary>
-        public string CurrentStateName => state;
-
         public static int StringToHash(string name)
         {
             unchecked
@@ -169,9 +158,7 @@ namespace UnityEngine
 
         public void SetTrigger(int id) { if (isActiveAndEnabled) triggers.Add(id); }
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) => triggers.Remove(id);
         public void SetBool(int id, bool value) { if (isActiveAndEnabled) bools[id] = value; }
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public bool GetBool(int id) => bools.TryGetValue(id, out var v) && v;
         public bool GetBool(string name) => GetBool(StringToHash(name));
 

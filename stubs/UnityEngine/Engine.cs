@@ -223,7 +223,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, Menu = 319 }
+    public enum KeyCode { None = 0, Menu = 319 }
 
     public static class Input
     {
@@ -233,7 +233,6 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static bool GetButtonDown(string buttonName) => buttons.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => buttons.Contains(buttonName);
-        public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => keys.Contains(key);
 
         /// <summary>Stand-in only: the button ("Drop", "Cancel") goes down and up in the next frame.</summary>

@@ -283,8 +283,6 @@ namespace UnityEngine
         {
             foreach (var c in Engine.Coroutines.Where(c => c.owner == this)) c.done = true;
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>Unity's rules for serialized fields, defaults and copies, used by AddComponent and Instantiate.</summary>

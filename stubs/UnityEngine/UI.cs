@@ -95,7 +95,6 @@ namespace UnityEngine.EventSystems
 
         /// <summary>The stand-in has no pointer over the UI: presses go to the game.</summary>
         public bool IsPointerOverGameObject(int pointerId) => false;
-        public bool IsPointerOverGameObject() => false;
 
         internal override void OnEnabled() => current = this;
     }
