@@ -12,22 +12,20 @@ namespace UnityEngine
     public sealed class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1f;
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         private Vector3 force;
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
-            if (mode == ForceMode.Force) force += f / mass;
+            if (mode == ForceMode.Force) force += f;
             else velocity += f;
         }
 
         internal void Integrate(float dt)
         {
             if (isKinematic) { force = Vector3.zero; return; }
-            velocity += (force + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
+            velocity += (force + Physics.gravity) * dt;
             force = Vector3.zero;
             transform.position += velocity * dt;
         }

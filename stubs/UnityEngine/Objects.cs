@@ -84,7 +84,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         private bool activeSelfValue = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, true) { }
         public GameObject(string name, params Type[] types) : this(name, types.Contains(typeof(RectTransform)), true)
         {

@@ -19,7 +19,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() { foreach (var call in calls.ToArray()) call(); }
     }
 
@@ -28,7 +27,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
         public void Invoke(T0 arg0) { foreach (var call in calls.ToArray()) call(arg0); }
     }
 
@@ -37,7 +35,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction<T0, T1>> calls = new List<UnityAction<T0, T1>>();
         public void AddListener(UnityAction<T0, T1> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => calls.Remove(call);
         public void Invoke(T0 arg0, T1 arg1) { foreach (var call in calls.ToArray()) call(arg0, arg1); }
     }
 
@@ -46,7 +43,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction<T0, T1, T2>> calls = new List<UnityAction<T0, T1, T2>>();
         public void AddListener(UnityAction<T0, T1, T2> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => calls.Remove(call);
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (var call in calls.ToArray()) call(arg0, arg1, arg2); }
     }
 }
