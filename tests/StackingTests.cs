@@ -59,6 +59,24 @@ public class StackingTests : SceneTest
     }
 
     [Fact]
+    public void ASheepThatMissedAndIsShownAgainOnTheStackIsNotReturnedWhileTheStackHoldsIt()
+    {
+        Stack(12);
+        var missed = Player.ObjectInPlay;
+        Miss();
+        Engine.Run(2f);
+        Assert.False(missed.activeSelf);
+        // The camera drops at once: the stack shows its lower sheep again from the pool, the missed one among them.
+        var camera = Scene.Camera.transform;
+        camera.position = new Vector3(camera.position.x, 5, camera.position.z);
+        Engine.Step();
+        Assert.True(missed.activeSelf);
+        Engine.Run(2f);
+        Stack(3);
+        Assert.Equal(15, StackSize);
+    }
+
+    [Fact]
     public void AccurateStacksBuildTheComboAndAnInaccurateOneEndsIt()
     {
         Stack(4);
