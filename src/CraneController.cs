@@ -171,8 +171,11 @@ public sealed class CraneController : MonoBehaviour, IRestartable
                  Mathf.PingPong((swingTime / verticalSwingTime) + verticalSwingStart, 1));
         transform.eulerAngles = newRotation;
         craneHookTransform.localPosition = newHookLocalPosition + (craneHookOffset * Mathf.SmoothStep(0, 1, craneHookOffsetLerp));
-        craneHookVelocity =
-            craneHookTransform.position - oldHookPosition;
+        if (Time.deltaTime > 0)
+        {
+            craneHookVelocity =
+                (craneHookTransform.position - oldHookPosition) / Time.deltaTime;
+        }
     }
 
     void LateUpdate()

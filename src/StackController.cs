@@ -105,7 +105,10 @@ public sealed class StackController : MonoBehaviour, IRestartable
         var stackableReference = stackObjects[CurrentStackSize - 1].StackableReference;
         stackObjects.RemoveAt(CurrentStackSize - 1);
 
-        stackableReference.SendMessage("OnRemovedFromStack", SendMessageOptions.DontRequireReceiver);
+        if (stackableReference != null)
+        {
+            stackableReference.SendMessage("OnRemovedFromStack", SendMessageOptions.DontRequireReceiver);
+        }
 
         // fire off event
         if (stackShrunk != null)
@@ -137,7 +140,10 @@ public sealed class StackController : MonoBehaviour, IRestartable
 
             removedObjects.Add(stackableReference);
 
-            stackableReference.SendMessage("OnRemovedFromStack", SendMessageOptions.DontRequireReceiver);
+            if (stackableReference != null) // null once despawned offscreen
+            {
+                stackableReference.SendMessage("OnRemovedFromStack", SendMessageOptions.DontRequireReceiver);
+            }
         }
         var removedObjectsArray = removedObjects.ToArray();
 

@@ -156,7 +156,8 @@ public sealed class Stackable : MonoBehaviour
         }
         else // collision with the floor
         {
-            if (PlayerController.StackController.CurrentStackSize == 0)
+            // the stack starts on the floor only when it has no base to land on first
+            if (PlayerController.StackController.CurrentStackSize == 0 && PlayerController.StackController.TopObject == null)
             {
                 despawn.enabled = false;
 

@@ -156,7 +156,7 @@ public class JobTests : SceneTest
     public void LibrariesCarryTheScene()
     {
         StartGame();
-        Assert.Equal(new[] { "Classic Game", "Main Menu", "Splash" }, Scene.Navigation.ViewControllers.Select(v => v.name));
+        Assert.Equal(new[] { "Splash", "Main Menu", "Classic Game" }, Scene.Navigation.ViewControllers.Select(v => v.name));
         var sheep = Player.ObjectInPlay.transform;
         Assert.Same(PoolManager.Pools["Droppables"], PoolManager.GetPoolForInstance(sheep));
         Assert.True(PoolManager.Pools["Droppables"].HasSpawnedInstance(sheep));

@@ -69,6 +69,10 @@ public class NavigationTests : EngineTest
         Assert.Equal(root, navigation.VisibleViewController);
         Assert.False(second.gameObject.activeSelf);
         Assert.Equal("removed", second.Calls[^1]);
+        Assert.Null(navigation.PopViewController(true));
+        Engine.Run(0.2f);
+        Assert.Equal(root, navigation.VisibleViewController);
+        Assert.True(root.gameObject.activeSelf);
     }
 
     [Fact]
@@ -76,8 +80,16 @@ public class NavigationTests : EngineTest
     {
         var fourth = Make<View>("Fourth");
         navigation.ViewControllers = new ViewController[] { root, second, third, fourth };
+        navigation.ViewControllers = navigation.ViewControllers;
+        Assert.Equal(new ViewController[] { root, second, third, fourth }, navigation.ViewControllers);
+        Assert.True(fourth.gameObject.activeSelf);
+        second.Calls.Clear();
         Assert.Equal(new ViewController[] { fourth, third }, navigation.PopToViewController(second, false));
         Assert.Equal(second, navigation.TopViewController);
+        Assert.Equal(new[] { "will appear", "did appear" }, second.Calls);
+        Assert.Equal(new[] { "removed" }, third.Calls);
+        Assert.Equal(new[] { "will disappear", "did disappear", "removed" }, fourth.Calls.GetRange(fourth.Calls.Count - 3, 3));
+        Assert.False(fourth.gameObject.activeSelf);
         Assert.Null(navigation.PopToViewController(second, false));
         Assert.Null(navigation.PopToViewController(fourth, false));
         Assert.Equal(new ViewController[] { second }, navigation.PopToRootViewController(true));
@@ -114,7 +126,7 @@ public class NavigationTests : EngineTest
         root.Calls.Clear();
         canvas.GetComponent<CanvasController>().RootViewController = third;
         Assert.False(navigation.gameObject.activeSelf);
-        Assert.Equal(new[] { "will disappear", "did disappear", "removed" }, root.Calls.GetRange(0, 3));
+        Assert.Equal(new[] { "will disappear", "did disappear", "removed" }, root.Calls);
         Assert.True(third.gameObject.activeSelf);
         Assert.Equal(new[] { "added", "will appear", "did appear" }, third.Calls);
     }

@@ -141,6 +141,7 @@ public class PoolTests : EngineTest
         Assert.Null(PoolManager.GetPoolForInstance(prefab));
         PoolManager.DespawnInstance(thing);
         Assert.False(thing.gameObject.activeSelf);
+        Assert.Same(pool, PoolManager.GetPoolForInstance(thing));
         pool.gameObject.SetActive(false);
         Assert.False(PoolManager.Pools.ContainsKey("Things"));
     }

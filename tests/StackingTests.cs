@@ -18,16 +18,47 @@ public class StackingTests : SceneTest
     }
 
     [Fact]
-    public void TheFirstSheepStacksEvenOnTheGroundButLaterOnesMiss()
+    public void TheFirstSheepMustLandOnTheBaseAndLaterOnesOnTheTop()
     {
         Miss();
-        Assert.Equal(1, StackSize);
-        Assert.Equal(3, Player.ChancesRemaining);
+        Assert.Equal(0, StackSize);
+        Assert.Equal(2, Player.ChancesRemaining);
+        Drop();
         Miss();
         Assert.Equal(1, StackSize);
-        Assert.Equal(2, Player.ChancesRemaining);
-        Assert.Equal(2, Scene.VisibleHearts);
+        Assert.Equal(1, Player.ChancesRemaining);
+        Assert.Equal(1, Scene.VisibleHearts);
         Assert.Contains("Sheep: 1", TopLabels);
+    }
+
+    [Fact]
+    public void TheDroppedSheepTakesTheHooksSpeedWhateverTheFrameTime()
+    {
+        SetField(Scene.Crane, "craneVelocityTransferScale", 1f);
+        var sheep = Player.ObjectInPlay.transform;
+        float middle = Player.StackController.TopObject.transform.position.x;
+        Time.timeScale = 0.5f;
+        RunUntil(() => System.Math.Abs(sheep.position.x - middle) < 1f, 5f, "the middle of the swing");
+        float before = sheep.position.x;
+        Engine.Step();
+        float speed = (sheep.position.x - before) / Time.deltaTime;
+        Input.PressButton("Drop");
+        Engine.Step();
+        Assert.InRange(sheep.GetComponent<Rigidbody>().velocity.x / speed, 0.9f, 1.1f);
+    }
+
+    [Fact]
+    public void ATallStackGivesUpItsTopSheepThoughTheLowerOnesAreOffscreen()
+    {
+        Stack(12);
+        var top = Player.StackController.TopObject;
+        int shrunkBy = 0;
+        Player.StackController.stackShrunk.AddListener((size, removed) => shrunkBy = removed.Length);
+        var removed = Player.StackController.RemoveTopObjects(12);
+        Assert.Same(top, removed[0]);
+        Assert.Contains(null, removed);
+        Assert.Equal(12, shrunkBy);
+        Assert.Equal(0, StackSize);
     }
 
     [Fact]

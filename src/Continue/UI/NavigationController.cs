@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using UnityEngine;
 using UnityEngine.Events;
@@ -41,7 +42,7 @@ namespace Continue.UI
 		
 		public ViewController[] ViewControllers
 		{
-			get { return viewControllers.ToArray(); }
+			get { return viewControllers.Reverse().ToArray(); }
 			set { SetViewControllers(value, false); }
 		}
 
@@ -49,7 +50,9 @@ namespace Continue.UI
 		{
 			ViewController oldTopViewController = TopViewController;
             this.viewControllers = new Stack<ViewController>(viewControllers);
-			SwitchToViewController(oldTopViewController, TopViewController, animated);
+
+			if(oldTopViewController != TopViewController)
+				SwitchToViewController(oldTopViewController, TopViewController, animated);
 		}
 		
 		public void PushViewController(ViewController viewController, bool animated)
@@ -62,6 +65,9 @@ namespace Continue.UI
 		
 		public ViewController PopViewController(bool animated)
 		{
+			if(viewControllers.Count <= 1)
+				return null;
+
 			ViewController poppedViewController = viewControllers.Pop();
 			SwitchToViewController(poppedViewController, TopViewController, animated, false);
 
@@ -85,12 +91,20 @@ namespace Continue.UI
 
             while(TopViewController != viewController)
             {
-                ViewController popped = PopViewController(false);
+                ViewController popped = viewControllers.Pop();
                 topViewControllers.Enqueue(popped);
             }
 
 			ViewController[] poppedViewControllers = topViewControllers.ToArray();
-			SwitchToViewController(poppedViewControllers[poppedViewControllers.Length - 1], TopViewController, animated, false);
+
+			// Only the old top is visible; the ones beneath it leave the canvas without a transition.
+			for(int i = 1; i < poppedViewControllers.Length; i++)
+			{
+				poppedViewControllers[i].transform.SetParent(CanvasController.transform);
+				poppedViewControllers[i].ViewRemovedFromCanvas();
+			}
+
+			SwitchToViewController(poppedViewControllers[0], TopViewController, animated, false);
 
 			return poppedViewControllers;
         }
@@ -102,7 +116,8 @@ namespace Continue.UI
 		
 		protected internal override void ViewRemovedFromCanvas()
 		{
-			VisibleViewController.ViewRemovedFromCanvas();
+			if(VisibleViewController != TopViewController)
+				VisibleViewController.ViewRemovedFromCanvas();
 
 			foreach(ViewController viewController in viewControllers)
 				viewController.ViewRemovedFromCanvas();

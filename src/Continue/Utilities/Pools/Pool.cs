@@ -348,7 +348,7 @@ namespace Continue.Utilities.Pools {
         /// `Pool<T>.OwnsInstance()` instead.
         /// </summary>
         bool IPool.OwnsInstance(Component instance) {
-            return this.HasSpawnedInstance((T)instance);
+            return this.OwnsInstance((T)instance);
         }
 
         /// <summary>
@@ -435,6 +435,7 @@ namespace Continue.Utilities.Pools {
         /// ``OnDespawned``.
         /// </remarks>
         private void DespawnInstance(T instance) {
+            if (!this.spawnedInstances.Contains(instance)) return; // already despawned, or not this pool's
             this.DespawnedInstance(instance);
             instance.BroadcastMessage("OnDespawned", this, SendMessageOptions.DontRequireReceiver);
             
