@@ -345,7 +345,7 @@ public class ClassicGameTypeViewController : ViewController, IGameTypeController
         unlockedAchievements = 0;
         lastStackTimes = new float[10];
         lastStackTimeIndex = 0;
-        currentStarsNeededForExtraChance = 25;
+        currentStarsNeededForExtraChance = starsNeededForExtraChance;
     }
 
     #endregion

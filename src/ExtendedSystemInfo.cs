@@ -111,17 +111,21 @@ public static class ExtendedSystemInfo
 				// Get and initialize Android services.
 				AndroidJavaObject androidPackageManager;
 				AndroidJavaObject androidConfiguration;
-				// Only the activity object is disposed by this block. The package manager and
-				// configuration objects are used after it ends.
-				using (var androidContext = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity"))
+				// The package manager and configuration objects are used after this block ends, and
+				// are disposed once queried.
+				using (var androidPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+				using (var androidContext = androidPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+				using (var androidResources = androidContext.Call<AndroidJavaObject>("getResources"))
 				{
 					androidPackageManager = androidContext.Call<AndroidJavaObject>("getPackageManager");
-					androidConfiguration = androidContext.Call<AndroidJavaObject>("getResources").Call<AndroidJavaObject>("getConfiguration");
+					androidConfiguration = androidResources.Call<AndroidJavaObject>("getConfiguration");
 				}
 				
 				// Query for the current system device type.
 				var hasTouchScreen = androidPackageManager.Call<bool>("hasSystemFeature", "android.hardware.touchscreen");
 				var currentTouchScreenType = androidConfiguration.Get<int>("touchscreen");
+				androidPackageManager.Dispose();
+				androidConfiguration.Dispose();
 				// A touchscreen value of 0 also falls under this check, so a missing feature,
 				// value 0 and value 1 all give TV.
 				if (!hasTouchScreen || currentTouchScreenType <= 1) // 1 == TOUCHSCREEN_NOTOUCH

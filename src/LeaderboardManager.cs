@@ -45,6 +45,10 @@ public class LeaderboardManager : MonoBehaviour
     public string GetLeaderboardIdentifier(LeaderboardManager.Leaderboard leaderboard)
     {
         LeaderboardManager.LeaderboardInfo leaderboardInfo = GetLeaderboardInfo(leaderboard);
+        if (leaderboardInfo == null)
+        {
+            return null;
+        }
 
         if (Social.Active is GameCenterPlatform)
         {

@@ -39,10 +39,10 @@ public class MoreInfoViewController : Continue.UI.ViewController
 	{
 		SoundManager.SharedInstance.PlayAudioClip(buttonClickAudioClip);
 		// Version, device model and OS are joined with "&", so supportUrl must already carry a
-		// query string.
+		// query string. Model and OS names hold spaces and slashes, so they are escaped.
 		Application.OpenURL(supportUrl + "&appVersion=" + versionNumber +
-		                    "&deviceModel=" + SystemInfo.deviceModel +
-		                    "&operatingSystem=" + SystemInfo.operatingSystem);
+		                    "&deviceModel=" + System.Uri.EscapeDataString(SystemInfo.deviceModel) +
+		                    "&operatingSystem=" + System.Uri.EscapeDataString(SystemInfo.operatingSystem));
 	}
 
 	public void OnPressedMoreGames()

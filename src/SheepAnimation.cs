@@ -65,7 +65,7 @@ public class SheepAnimation : MonoBehaviour
             float fallingInterp = 0;
             while (!stackable.IsStacked && !stackable.Missed && !stackable.KnockedOff)
             {
-                fallingInterp += Time.deltaTime;
+                fallingInterp += Time.deltaTime / falllingReorientationTime;
                 if (fallingInterp > 1)
                 {
                     fallingInterp = 1;

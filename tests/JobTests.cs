@@ -106,7 +106,7 @@ public class JobTests : SceneTest
         Click("MoreGames");
         Assert.Contains("Version: v2.0", TopLabels);
         Click("Support");
-        Assert.Contains("open http://www.gamemaker.example/support/?appId=0&appVersion=2.0&deviceModel=Stand-in Phone&operatingSystem=Android OS 14 / API-34", Printed);
+        Assert.Contains("open http://www.gamemaker.example/support/?appId=0&appVersion=2.0&deviceModel=Stand-in%20Phone&operatingSystem=Android%20OS%2014%20%2F%20API-34", Printed);
         Click("MoreGames");
         Assert.Contains("open http://www.gamemaker.example/games", Printed);
         Press("Cancel");
