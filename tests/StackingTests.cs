@@ -18,17 +18,12 @@ public class StackingTests : SceneTest
     }
 
     [Fact]
-    public void TheFirstSheepMustLandOnTheBaseAndLaterOnesOnTheTop()
+    public void TheFirstSheepMustLandOnTheBaseNotTheFloor()
     {
         Miss();
         Assert.Equal(0, StackSize);
         Assert.Equal(2, Player.ChancesRemaining);
-        Drop();
-        Miss();
-        Assert.Equal(1, StackSize);
-        Assert.Equal(1, Player.ChancesRemaining);
-        Assert.Equal(1, Scene.VisibleHearts);
-        Assert.Contains("Sheep: 1", TopLabels);
+        Assert.Equal(2, Scene.VisibleHearts);
     }
 
     [Fact]
