@@ -91,8 +91,7 @@ namespace Continue.UI
 
             while(TopViewController != viewController)
             {
-                ViewController popped = viewControllers.Pop();
-                topViewControllers.Enqueue(popped);
+                topViewControllers.Enqueue(viewControllers.Pop());
             }
 
 			ViewController[] poppedViewControllers = topViewControllers.ToArray();

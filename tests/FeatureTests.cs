@@ -3,8 +3,8 @@ using Continue.Utilities.Pools;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One short test a job of the plan (the launch is in LaunchTests), each through the scene.</summary>
-public class JobTests : SceneTest
+/// <summary>One short test for each thing the game does (the launch is in LaunchTests), each through the scene.</summary>
+public class FeatureTests : SceneTest
 {
     [Fact]
     public void MainMenuButtonsReachTheServiceMoreInfoAndQuitDialog()
